@@ -15,9 +15,12 @@ public class Saving : MonoBehaviour {
     void Awake()
     {
         DontDestroyOnLoad(transform.gameObject);
-        // Every launch rewrites the file with all flags set to true and the stored best time kept,
-        // before loading it.
-        SaveStuff(1, 1, 1, 0);
+        // A first launch writes an empty save so that Load has a file to read; later launches keep
+        // what is stored.
+        if (!File.Exists(Application.persistentDataPath + "/playerInfo.dat"))
+        {
+            SaveStuff(-1, -1, -1, -1);
+        }
         Load();
     }
 

@@ -58,10 +58,12 @@ public class Difficulty : MonoBehaviour {
 
         saveController = GameObject.FindGameObjectWithTag("DataStorage").GetComponent<Saving>();
 
-        // Marks the save as started on the first real game scene, keeping the other saved fields.
+        // Marks the save as started on the first real game scene, keeping the other saved fields,
+        // and reloads so the in-memory flags match what was just written.
         if(saveController.started == false && title == false)
         {
             saveController.SaveStuff(1, 0, 0, 0);
+            saveController.Load();
         }
 
         if (title == false)

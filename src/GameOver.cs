@@ -27,14 +27,14 @@ public class GameOver : MonoBehaviour {
         audioController = GameObject.FindGameObjectWithTag("AudioManager").GetComponent<AudioManager>();
         persistenceController = GameObject.FindGameObjectWithTag("Persistence").GetComponent<BGPersistence>();
 
-        // Repeats the win save done in Difficulty before the scene change, which also covers a win
-        // reached another way.
-        if (persistenceController.difficulty == 1)
+        // In the win scene only, repeats the win save done in Difficulty before the scene change,
+        // which also covers a win reached another way.
+        if (winner && persistenceController.difficulty == 1)
         {
             saveController.SaveStuff(0, 1, 0, 0);
         }
 
-        if (persistenceController.difficulty == 2)
+        if (winner && persistenceController.difficulty == 2)
         {
             saveController.SaveStuff(0, 0, 1, 0);
         }
