@@ -238,7 +238,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Return, Escape, Space, UpArrow, DownArrow, RightArrow, LeftArrow, A, D, S, W, Mouse0
+        Return, Space, UpArrow, DownArrow, RightArrow, LeftArrow, A, D, S, W, Mouse0
     }
 
     /// <summary>
