@@ -36,7 +36,8 @@ public class Saving : MonoBehaviour {
 
     /// <summary>
     /// Each flag: -1 clears it, 0 keeps the current value, anything else sets it. For the best
-    /// time, -1 clears it and any other value is stored only if higher.
+    /// time, -1 clears it and any other value is stored only if higher. The fields are reloaded
+    /// from the file afterwards, so the next save starts from what was just written.
     /// </summary>
     public void SaveStuff(int _started, int _normalWin, int _extremeWin, int _enduranceHi)
     {
@@ -115,6 +116,7 @@ public class Saving : MonoBehaviour {
         writer.Write(data.extremeWin);
         writer.Write(data.enduranceHi);
         writer.Close();
+        Load();
     }
 
     public void Load()

@@ -58,12 +58,10 @@ public class Difficulty : MonoBehaviour {
 
         saveController = GameObject.FindGameObjectWithTag("DataStorage").GetComponent<Saving>();
 
-        // Marks the save as started on the first real game scene, keeping the other saved fields,
-        // and reloads so the in-memory flags match what was just written.
+        // Marks the save as started on the first real game scene, keeping the other saved fields.
         if(saveController.started == false && title == false)
         {
             saveController.SaveStuff(1, 0, 0, 0);
-            saveController.Load();
         }
 
         if (title == false)

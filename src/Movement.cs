@@ -159,6 +159,7 @@ public class Movement : MonoBehaviour {
             if (rotationBool)
             {
                 rotationBool = false;
+                rotationCounter = -rotationCounter;
             }
         }
 
@@ -177,6 +178,7 @@ public class Movement : MonoBehaviour {
             if (rotationBool == false)
             {
                 rotationBool = true;
+                rotationCounter = -rotationCounter;
             }
         }
 

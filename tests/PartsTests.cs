@@ -123,6 +123,13 @@ public class PartsTests : GameTest
         Assert.False(save.started);
         Assert.True(save.extremeWin);
         Assert.Equal(0, save.enduranceHi);
+
+        // Two saves in a row, with no Load between, keep what the first one wrote.
+        save.SaveStuff(0, 1, 0, 100);
+        save.SaveStuff(0, 0, 1, 70);
+        save.Load();
+        Assert.True(save.normalWin && save.extremeWin);
+        Assert.Equal(100, save.enduranceHi);
     }
 
     [Fact]
