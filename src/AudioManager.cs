@@ -68,11 +68,11 @@ public class AudioManager : MonoBehaviour {
         killingAudio = false;
     }
 
-    public void KillAllAudio(int k0)
+    public void KillAllAudio(int trackToKeep)
     {
         for (i = 0; i < audioSourceArray.Length; i++)
         {
-            if (i != k0)
+            if (i != trackToKeep)
             {
                 if (audioSourceArray[i].isPlaying)
                 {
