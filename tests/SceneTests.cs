@@ -6,7 +6,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Each job through the example's scenes, played with typed commands as a player goes.
+/// Each part of the game through the example's scenes, played with typed commands as a player goes.
 /// </summary>
 public class SceneTests : GameTest
 {
